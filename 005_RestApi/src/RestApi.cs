@@ -1,0 +1,341 @@
+using System;
+using System.Collections.Generic;
+using System.ServiceModel.Web;
+using System.Windows.Forms;
+using System.Runtime.InteropServices;
+using System.Net;
+
+using DesktopApiWrapper;
+using DesktopLib;
+
+
+
+namespace RestApi
+{
+    [ClassInterface(ClassInterfaceType.AutoDual)]
+    public class RestApi : IDisposable
+    {
+        private static readonly string[] sm_SplitChars = new string[] { ",", " " };
+
+        private const int DefaultPort = 8000;
+        private const string DefaultServiceName = "DesktopService";
+
+        private static MiroliaComWrapper sm_Nav;
+        private WebServiceHost m_ServiceHost;
+        private Uri m_ServiceUri;
+
+        private List<IPAddress> m_AllowedIps;
+
+        public EventHandler<EventArgs> Opening;
+        public EventHandler<EventArgs> Opened;
+        public EventHandler<EventArgs> Closing;
+        public EventHandler<EventArgs> Closed;
+
+
+
+        public RestApi()
+        {
+        }
+
+        public string Init(string networkInterface = null,
+                           int port = DefaultPort,
+                           string serviceName = null,
+                           string allowedIpList = null)
+        {
+            return Init(networkInterface, Convert.ToString(port), serviceName,allowedIpList);
+        }
+
+        public string Init(string networkInterface,
+                           string port,
+                           string serviceName,
+                           string allowedIpList)
+        {
+            Active = false;
+
+            try
+            {
+                if (!string.IsNullOrWhiteSpace(allowedIpList))
+                {
+                    string[] items;
+
+                    items = allowedIpList.Split(sm_SplitChars, StringSplitOptions.RemoveEmptyEntries);
+                    foreach (string item in items)
+                    {
+                        IPAddress ip;
+
+                        if (IPAddress.TryParse(item, out ip))
+                        {
+                            if (m_AllowedIps==null)
+                            {
+                                m_AllowedIps = new List<IPAddress>();
+                            }
+                            m_AllowedIps.Add(ip);
+                        }
+                    }
+                }
+
+                serviceName = string.IsNullOrWhiteSpace(serviceName) ? DefaultServiceName : serviceName;
+
+                if (string.IsNullOrWhiteSpace(networkInterface))
+                {
+                    // Get host information for local computer
+                    IPHostEntry ipEntry;
+
+                    ipEntry = Dns.GetHostEntry(Dns.GetHostName());
+
+                    // Check for addresses found
+                    if (ipEntry.AddressList.Length <=0)
+                    {
+                        throw new InvalidOperationException("No default base address specified.");
+                    }
+
+                    // find first (valid) ip v4/v6 address as host name
+                    foreach(IPAddress ipa in ipEntry.AddressList)
+                    {
+                        try
+                        {
+                            if (!ipa.IsIPv6SiteLocal  && 
+                                !ipa.IsIPv6Multicast  && 
+                                !ipa.IsIPv6LinkLocal  && 
+                                !ipa.IsIPv6Teredo)
+                            {
+                                string url;
+
+                                url = string.Format("http://{0}:{1}/{2}",ipa,port,serviceName);
+                                m_ServiceUri = new Uri(url);
+                                break;
+                            }
+                        }
+                        catch
+                        {/*nop*/}
+                    }
+
+                    if (m_ServiceUri==null)
+                    {
+                        throw new InvalidOperationException("No valid default base address found.");
+                    }
+                }
+                else
+                {
+                    string url;
+
+                    url = string.Format("http://{0}:{1}/{2}",networkInterface,port,serviceName);
+                    m_ServiceUri = new Uri(url);
+                }
+
+                Active = true;
+            }
+            catch (Exception ex)
+            {
+                string msg;
+
+                msg= string.Format("Error when initializing: {0}", ex.Message);
+                MessageBox.Show(null,msg,"RestAPI Error",MessageBoxButtons.OK);
+                return ex.Message;
+            }
+	        return null;
+        }
+
+
+
+        public static MiroliaComWrapper Nav
+        {
+            get { return sm_Nav??(sm_Nav=new MiroliaComWrapper()); }
+        }
+
+        protected virtual void DoOpening()
+        {
+          if (Opening!=null)
+          {
+            Opening.Invoke(this,EventArgs.Empty);
+          }
+        }
+        protected virtual void DoOpened()
+        {
+            NavService.Nav =Nav;
+
+          if (Opened!=null)
+          {
+            Opened.Invoke(this,EventArgs.Empty);
+          }
+        }
+        protected virtual void DoClosing()
+        {
+          if (Closing!=null)
+          {
+            Closing.Invoke(this,EventArgs.Empty);
+          }
+        }
+        protected virtual void DoClosed()
+        {
+          if (Closed!=null)
+          {
+            Closed.Invoke(this,EventArgs.Empty);
+          }
+        }
+
+        private int ServicePort
+        {
+            get 
+            {
+                string tmp;
+
+                tmp = m_ServiceUri.GetComponents(UriComponents.Port,UriFormat.Unescaped);
+                int port;
+                if (int.TryParse(tmp,out port))
+                {
+                    return port;
+                }
+                else
+                {
+                    return -1;
+                }
+            }
+        }
+
+        private string ServiceScheme
+        {
+            get {return m_ServiceUri.GetComponents(UriComponents.Scheme,UriFormat.Unescaped);}
+        }
+        private string ServiceHostName
+        {
+            get {return m_ServiceUri.GetComponents(UriComponents.Host,UriFormat.Unescaped);}
+        }
+        private string ServiceHostAndPort
+        {
+            get {return m_ServiceUri.GetComponents(UriComponents.HostAndPort,UriFormat.Unescaped);}
+        }
+        private string ServiceServiceName
+        {
+            get { return m_ServiceUri.GetComponents(UriComponents.Path, UriFormat.Unescaped); }
+        }
+
+        public bool Active
+        {
+            get { return m_ServiceHost!=null; }
+            set
+            {
+                if (value !=Active)
+                {
+                    if (value)
+                    {
+                        WebServiceHost tmpHost;
+
+                        tmpHost = new WebServiceHost(typeof(NavService),
+                                                     new Uri(m_ServiceUri.GetComponents(UriComponents.SchemeAndServer, UriFormat.Unescaped)));
+                        try
+                        {
+                            System.ServiceModel.Description.ServiceMetadataBehavior mex1;
+
+                            tmpHost.Opening += OnServiceHostOpening;
+                            tmpHost.Opened  += OnServiceHostOpened;
+                            tmpHost.Closing += OnServiceHostClosing;
+                            tmpHost.Closed  += OnServiceHostClosed;
+
+                            tmpHost.AddServiceEndpoint(typeof(NavService), new System.ServiceModel.WebHttpBinding(), m_ServiceUri);
+
+
+                            mex1 = tmpHost.Description.Behaviors.Find<System.ServiceModel.Description.ServiceMetadataBehavior>();
+                            if (mex1 == null)
+                            {
+                                int httpPort;
+
+                                httpPort = ServicePort + 1;
+                                mex1 = new System.ServiceModel.Description.ServiceMetadataBehavior
+                                              {
+                                                  HttpGetUrl = new Uri(string.Format("http://{0}:{1}/{2}",ServiceHostName,httpPort,ServiceServiceName)),
+                                                  HttpGetEnabled = true,
+                                              };
+                                mex1.ToString();
+
+                                tmpHost.Description.Behaviors.Add(mex1);
+                                mex1.HttpGetUrl.ToString();
+                            }
+
+                            tmpHost.Open();
+                        }
+                        catch
+                        {
+                            tmpHost.Closed  -= OnServiceHostClosed;
+                            tmpHost.Closing -= OnServiceHostClosing;
+                            tmpHost.Opened  -= OnServiceHostOpened;
+                            tmpHost.Opening -= OnServiceHostOpening;
+
+                            throw;
+                        }
+
+                        m_ServiceHost = tmpHost;
+                    }
+                    else
+                    {
+                        if (m_ServiceHost != null)
+                        {
+                            m_ServiceHost.Close();
+
+                            m_ServiceHost.Closed  -= OnServiceHostClosed;
+                            m_ServiceHost.Closing -= OnServiceHostClosing;
+                            m_ServiceHost.Opened  -= OnServiceHostOpened;
+                            m_ServiceHost.Opening -= OnServiceHostOpening;
+                            m_ServiceHost = null;
+                        }
+                    }
+                }
+            }
+        }
+
+        private void OnServiceHostClosed(object sender, EventArgs e)
+        {
+            DoClosed();
+        }
+
+        private void OnServiceHostClosing(object sender, EventArgs e)
+        {
+            DoClosing();
+        }
+
+        private void OnServiceHostOpened(object sender, EventArgs e)
+        {
+            DoOpened();
+        }
+
+        private void OnServiceHostOpening(object sender, EventArgs e)
+        {
+            DoOpening();
+        }
+
+
+
+
+
+
+
+
+
+
+        public void Load()
+        {
+            Active = true;
+        }
+
+        public void Unload()
+        {
+            Active = false;
+        }
+
+
+        public void Terminate()
+        {
+            if (m_ServiceHost!=null)
+            {
+                m_ServiceHost.Close();
+            }
+            m_ServiceHost = null;
+        }
+
+
+        public void Dispose()
+        {
+            Terminate();
+        }
+    }
+}
