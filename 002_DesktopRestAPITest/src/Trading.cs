@@ -26,6 +26,46 @@ namespace DesktopRestAPITest
 
 
     /// <summary>
+    /// One leg of an open order, as the service writes it; the side comes as text, as on
+    /// OpenOrder.
+    /// </summary>
+    [DataContract]
+    public class StrategyLeg
+    {
+
+        [DataMember]
+        public String BuySell { get; set; }
+
+        [DataMember]
+        public Int32 ExecQuantity { get; set; }
+
+        [DataMember]
+        public Int32 ExpMonth { get; set; }
+
+        [DataMember]
+        public Int32 ExpYear { get; set; }
+
+        [DataMember]
+        public Int32 Quantity { get; set; }
+
+        [DataMember]
+        public Double Ratio { get; set; }
+
+        [DataMember]
+        public String RefId { get; set; }
+
+        [DataMember]
+        public Int32 RemainingQuantity { get; set; }
+
+        [DataMember]
+        public Double StrikePrice { get; set; }
+
+        [DataMember]
+        public String Symbol { get; set; }
+    }
+
+
+    /// <summary>
     /// With DataContract, only members marked DataMember take part in serialization, so a new
     /// property needs the attribute to be carried.
     /// </summary>
