@@ -9,11 +9,11 @@ namespace DesktopApiWrapper
     /// than stored here.
     /// </summary>
     [DataContract]
-    public class Preferences
+    public partial class Preferences
     {
         /// <summary>
-        /// Readonly and never assigned in the code shown, so every member dereferences it; all
-        /// calls depend on it being set before use.
+        /// Set by the constructor, in the other half of this partial class; every member
+        /// dereferences it.
         /// </summary>
         private readonly MBTCOMLib.MiroliaPrefs m_Preferences;
 
