@@ -164,7 +164,7 @@ namespace Backend.Tests
             Assert.Equal(0.25, prefs.PriceMacro(SecurityTypeValues.Future));
             Assert.Equal(1.75, prefs.FXSpreadLimit(2));
             Assert.Equal(System.Drawing.Color.Blue.ToArgb(), prefs.Color(ColorIndexValues.BuyOrder).ToArgb());
-            Assert.Equal("Tech;Energy", prefs.GetBasketNames());
+            Assert.Equal("Tech;Energy;Events", prefs.GetBasketNames());
         }
 
         [Fact]
@@ -188,13 +188,13 @@ namespace Backend.Tests
 
             Assert.Equal(new[] { "Tech>Café", "-Main", "changed" }, events);
             Assert.True(prefs.IsCurrentBasket("Café"));
-            Assert.Equal("", prefs.GetWatchlistNames());
+            Assert.Equal("Small", prefs.GetWatchlistNames());
             Assert.True(prefs.IsMonitoredMMID("edgx"));
 
             prefs.Serialize(true, true);
             prefs.RemoveBasket("Energy");
             prefs.Serialize(false, true);
-            Assert.Equal("Café;Energy", prefs.GetBasketNames());
+            Assert.Equal("Café;Energy;Events", prefs.GetBasketNames());
             Assert.Contains("Café", File.ReadAllText(path));
         }
 

@@ -166,7 +166,7 @@ namespace DesktopLib
         /// </summary>
         /// <param name="ourException"></param>
         /// <returns></returns>
-        public static string ExceptionToString(Exception ourException)
+        public static string ExceptionToString(this Exception ourException)
         {
             return ExceptionToString(ourException, 0);
         }

@@ -959,7 +959,7 @@ namespace DesktopLib
                     context.OutgoingResponse.StatusCode = HttpStatusCode.OK;
 
                 Nav.Active = true;
-                return string.Empty;
+                return Nav.Preferences.ClosingRoute(market);
             }
             catch (Exception ex)
             {
@@ -985,7 +985,7 @@ namespace DesktopLib
 
                 Api.SecurityTypeValues secType = (Api.SecurityTypeValues)Enum.Parse(typeof(Api.SecurityTypeValues), type, true);
                 Nav.Active = true;
-                return 0;
+                return Nav.Preferences.DefaultQty(secType);
             }
             catch (Exception ex)
             {
@@ -1011,7 +1011,7 @@ namespace DesktopLib
 
                 int limit = Convert.ToInt32(index);
                 Nav.Active = true;
-                return 0;
+                return Nav.Preferences.FXSpreadLimit(limit);
             }
             catch (Exception ex)
             {
@@ -1036,7 +1036,7 @@ namespace DesktopLib
                     context.OutgoingResponse.StatusCode = HttpStatusCode.OK;
 
                 Nav.Active = true;
-                return string.Empty;
+                return Nav.Preferences.OrderRoute(market);
             }
             catch (Exception ex)
             {
@@ -1061,7 +1061,7 @@ namespace DesktopLib
                     context.OutgoingResponse.StatusCode = HttpStatusCode.OK;
 
                 Nav.Active = true;
-                return 0;
+                return Nav.Preferences.OrderType(market);
             }
             catch (Exception ex)
             {
@@ -1087,7 +1087,7 @@ namespace DesktopLib
 
                 Api.SecurityTypeValues secType = (Api.SecurityTypeValues)Enum.Parse(typeof(Api.SecurityTypeValues), type, true);
                 Nav.Active = true;
-                return 0;
+                return Nav.Preferences.PriceMacro(secType);
             }
             catch (Exception ex)
             {
@@ -1113,7 +1113,7 @@ namespace DesktopLib
 
                 Api.SecurityTypeValues secType = (Api.SecurityTypeValues)Enum.Parse(typeof(Api.SecurityTypeValues), type, true);
                 Nav.Active = true;
-                return 0;
+                return Nav.Preferences.PriceMicro(secType);
             }
             catch (Exception ex)
             {
@@ -1139,7 +1139,7 @@ namespace DesktopLib
 
                 Api.SecurityTypeValues secType = (Api.SecurityTypeValues)Enum.Parse(typeof(Api.SecurityTypeValues), type, true);
                 Nav.Active = true;
-                return 0;
+                return Nav.Preferences.SpinPrice(secType);
             }
             catch (Exception ex)
             {
@@ -1155,77 +1155,77 @@ namespace DesktopLib
 
         public int SpinQty(Api.SecurityTypeValues type)
         {
-            return 0;
+            return Nav.Preferences.SpinQty(type);
         }
 
         public int QuantityWarning(Api.SecurityTypeValues type)
         {
-            return 0;
+            return Nav.Preferences.QuantityWarning(type);
         }
 
         public int TimeInForce(string market)
         {
-            return 0;
+            return Nav.Preferences.TimeInForce(market);
         }
 
         public double TrailingFixed(Api.SecurityTypeValues type)
         {
-            return 0;
+            return Nav.Preferences.TrailingFixed(type);
         }
 
         public int TrailingFormat(Api.SecurityTypeValues type)
         {
-            return 0;
+            return Nav.Preferences.TrailingFormat(type);
         }
 
         public double TrailingPercent(Api.SecurityTypeValues type)
         {
-            return 0;
+            return Nav.Preferences.TrailingPercent(type);
         }
 
         public int TTOFormat(Api.SecurityTypeValues type)
         {
-            return 0;
+            return Nav.Preferences.TTOFormat(type);
         }
 
         public double TTOLowerFixed(Api.SecurityTypeValues type)
         {
-            return 0;
+            return Nav.Preferences.TTOLowerFixed(type);
         }
 
         public double TTOLowerPercent(Api.SecurityTypeValues type)
         {
-            return 0;
+            return Nav.Preferences.TTOLowerPercent(type);
         }
 
         public double TTOStopFixed(Api.SecurityTypeValues type)
         {
-            return 0;
+            return Nav.Preferences.TTOStopFixed(type);
         }
 
         public double TTOStopPercent(Api.SecurityTypeValues type)
         {
-            return 0;
+            return Nav.Preferences.TTOStopPercent(type);
         }
 
         public double TTOTargetFixed(Api.SecurityTypeValues type)
         {
-            return 0;
+            return Nav.Preferences.TTOTargetFixed(type);
         }
 
         public double TTOTargetPercent(Api.SecurityTypeValues type)
         {
-            return 0;
+            return Nav.Preferences.TTOTargetPercent(type);
         }
 
         public double TTOUpperFixed(Api.SecurityTypeValues type)
         {
-            return 0;
+            return Nav.Preferences.TTOUpperFixed(type);
         }
 
         public double TTOUpperPercent(Api.SecurityTypeValues type)
         {
-            return 0;
+            return Nav.Preferences.TTOUpperPercent(type);
         }
 
 

@@ -31,9 +31,13 @@ namespace Backend.Tests
     <Colors Key='colorBuyOrder' Value='-16776961' />
     <Baskets>Tech</Baskets>
     <Baskets>Energy</Baskets>
+    <Baskets>Events</Baskets>
     <Charts>Daily</Charts>
+    <Charts>Weekly</Charts>
     <FXBoards>Majors</FXBoards>
+    <FXBoards>Crosses</FXBoards>
     <Watchlists>Main</Watchlists>
+    <Watchlists>Small</Watchlists>
     <MonitoredMMIDs>ARCA</MonitoredMMIDs>
   </Prefs>
 </Desktop>";

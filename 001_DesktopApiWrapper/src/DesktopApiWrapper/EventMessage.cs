@@ -44,9 +44,8 @@ namespace DesktopApiWrapper
                 var sb = new StringBuilder();
                 sb.AppendLine("Content-type: application/json");
                 sb.AppendLine(String.Format("X-Type: {0}", MessageName));
-                // Content-length is the string's character count, not its encoded byte count, so
-                // it differs for non-ASCII bodies.
-                sb.AppendLine(String.Format("Content-length: {0}", MessageBody.Length));
+                // Content-length counts the body's UTF-8 bytes, as the body goes out in UTF-8.
+                sb.AppendLine(String.Format("Content-length: {0}", Encoding.UTF8.GetByteCount(MessageBody)));
                 return sb.ToString();
             }
         }

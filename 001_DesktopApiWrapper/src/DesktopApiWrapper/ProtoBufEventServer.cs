@@ -69,7 +69,7 @@ namespace DesktopApiWrapper
         {
             if (message != null)
             {
-                message.MessageName.ToMessageName();
+                if ((m_MessageNames & message.MessageName.ToMessageName()) != 0)
                 {
                     lock (m_Messages)
                         m_Messages.Enqueue(message);
@@ -88,7 +88,7 @@ namespace DesktopApiWrapper
             {
                 m_Listener = new TcpListener(IPAddress.Any, m_Port);
                 m_Listener.Start();
-                new Thread(ListenerService).Start();
+                new Thread(ListenerService) { IsBackground = true }.Start();
 
                 if (m_Listener.Server != null)
                     return String.Empty;
@@ -117,7 +117,7 @@ namespace DesktopApiWrapper
 
         private void ListenerService()
         {
-            while (true)
+            while (Active)
                 try
                 {
                     DateTime lastSendUtcNow;
@@ -136,7 +136,7 @@ namespace DesktopApiWrapper
                                     using (var bufferStream = new StreamWriter(networkStream) { AutoFlush = false })
                                     {
                                         lastSendUtcNow = DateTime.Now;
-                                        while (acceptedSocket.Connected)
+                                        while (acceptedSocket.Connected && Active)
                                         {
                                             if (DequeueMessage(out message))
                                             {
