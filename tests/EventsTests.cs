@@ -4,7 +4,6 @@ using System.IO;
 using System.Net.Sockets;
 using System.Text;
 using DesktopLib;
-using QuickRest;
 using Xunit;
 using Api = DesktopApiWrapper;
 

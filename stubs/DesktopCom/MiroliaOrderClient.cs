@@ -2,7 +2,6 @@
 // replaces and cancels orders on the desktop's accounts in memory and raises the desktop's events.
 using System;
 using System.Globalization;
-using System.Linq;
 using System.Xml.Linq;
 using MBTCOMLib;
 
