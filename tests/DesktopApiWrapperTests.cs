@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using DesktopApiWrapper;
+using QuickRest;
 using Xunit;
 
 namespace Backend.Tests
@@ -248,6 +249,10 @@ namespace Backend.Tests
             Account selected;
             Assert.True(accounts.ShowSelectAccounttDialog(accounts[1], false, out selected));
             Assert.Equal("A2", selected.AccountIdentifier);
+
+            Account read = accounts[0].Serialize().Deserialize<Account>();
+            Assert.Equal("", read.ToString());
+            Assert.Contains("\"AccountIdentifier\":\"\"", read.Serialize());
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using DesktopLib;
@@ -68,7 +69,7 @@ namespace Backend.Tests
             {
                 Stream stream = client.GetStream();
                 m_Service.Post("preferences/addmonitoredmmid/BATS");
-                m_Service.Post("submitorder/" + m_Service.Id, new OrderInfo
+                ServiceFixture.Send(m_Service.Address + "submitorder/" + m_Service.Id, new OrderInfo
                 {
                     Account = "A1", BuySell = Api.BuySellValues.Buy, Volume = 7, Symbol = "NOK", Price = 4, Market = "FAST",
                     Tif = Api.TimeInForceValues.Day, OrderType = Api.OrderTypeValues.Limit, VolType = Api.VolType.ValueNormal,
@@ -85,6 +86,29 @@ namespace Backend.Tests
                 Assert.Equal("{\"NewName\":\"Événements\",\"OldName\":\"Events\"}", renamed["Body"]);
 
                 Assert.Equal("X-Type: keepalive", ReadLine(stream));
+            }
+        }
+
+        [Fact]
+        public void AServerWithAllowedAddressesServesOnlyThem()
+        {
+            int port = ServiceFixture.FreePortPair();
+            var server = new Api.ProtoBufEventServer(port, "127.0.0.2", Api.MessageNames.All) { Active = true };
+            try
+            {
+                using (var refused = new TcpClient("127.0.0.1", port) { ReceiveTimeout = 15000 })
+                    Assert.Null(ReadLine(refused.GetStream()));
+
+                using (var allowed = new TcpClient(new IPEndPoint(IPAddress.Parse("127.0.0.2"), 0)) { ReceiveTimeout = 15000 })
+                {
+                    allowed.Connect("127.0.0.1", port);
+                    server.EnqueueMessage(new Api.EmptyEventMessage("Connected"));
+                    Assert.Equal("Connected", ReadMessage(allowed.GetStream())["X-Type"]);
+                }
+            }
+            finally
+            {
+                server.Active = false;
             }
         }
 

@@ -51,6 +51,20 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void InitWithAnAllowedListServesOnlyTheCallersInIt()
+        {
+            var api = new RestApi.RestApi();
+            int port = ServiceFixture.FreePortPair();
+            string version = string.Format("http://127.0.0.1:{0}/Allowed/version", port);
+
+            Assert.Null(api.Init("127.0.0.1", port, "Allowed", "127.0.0.2"));
+            Assert.Contains("(403)", Assert.Throws<TypedRestException>(() => version.RestGet()).Message);
+            Assert.Null(api.Init("127.0.0.1", port, "Allowed", "127.0.0.1"));
+            Assert.Equal("\"9.1\"", version.RestGet());
+            api.Terminate();
+        }
+
+        [Fact]
         public void InitShowsItsErrorDialogAndReturnsTheError()
         {
             var api = new RestApi.RestApi();
@@ -82,7 +96,7 @@ namespace Backend.Tests
                 string address = string.Format("http://127.0.0.1:{0}/DesktopService/", port);
                 Assert.Contains(address, host.StandardOutput.ReadLine());
                 Assert.Equal("\"9.1\"", (address + "version").RestGet());
-                (address + "submitorder/" + (address + "register/1").RestGet().Deserialize<string>()).RestPost(new DesktopLib.OrderInfo
+                ServiceFixture.Send(address + "submitorder/" + (address + "register/1").RestGet().Deserialize<string>(), new DesktopLib.OrderInfo
                 {
                     Account = "A2", BuySell = DesktopApiWrapper.BuySellValues.Buy, Volume = 3, Symbol = "TSLA", Price = 9,
                 });

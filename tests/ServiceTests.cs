@@ -87,8 +87,9 @@ namespace Backend.Tests
         [Fact]
         public void OrdersAreSubmittedReplacedAndCancelledOnRegisteredIds()
         {
-            m_Service.Post("submitorder/" + m_Service.Id, Order("A2", "ORCL", 40));
+            string token = ServiceFixture.Send(m_Service.Address + "submitorder/" + m_Service.Id, Order("A2", "ORCL", 40));
             dynamic order = m_Service.GetList("openorders/A2").Single(o => o.Symbol == "ORCL");
+            Assert.Equal(token, order.Token);
             Assert.Equal("40", order.Quantity);
             Assert.Equal("21.5", order.Price);
             Assert.Equal(((int)Api.BuySellValues.Sell).ToString(), order.BuySell);
@@ -96,7 +97,7 @@ namespace Backend.Tests
             Assert.Equal("SDKID:3", m_Service.GetList("orderhistory/A2").Last(h => h.Symbol == "ORCL").Message);
 
             OrderInfo replace = Order("A2", "ORCL", 25);
-            m_Service.Post("replaceorder/" + m_Service.Id + "/" + order.OrderNumber, replace);
+            Assert.Equal("Replace pending for order " + order.OrderNumber, ServiceFixture.Send(m_Service.Address + "replaceorder/" + m_Service.Id + "/" + order.OrderNumber, replace));
             Assert.Equal("25", m_Service.GetList("openorders").Single(o => o.Symbol == "ORCL").Quantity);
 
             m_Service.Post("cancelorder/" + m_Service.Id + "/" + order.OrderNumber);
@@ -113,7 +114,7 @@ namespace Backend.Tests
         [Fact]
         public void OpenOrdersReadIntoTheClientTypes()
         {
-            m_Service.Post("submitorder/" + m_Service.Id, Order("A1", "SAP", 12));
+            ServiceFixture.Send(m_Service.Address + "submitorder/" + m_Service.Id, Order("A1", "SAP", 12));
 
             List<DesktopRestAPITest.OpenOrder> orders = (m_Service.Address + "openorders").RestGet<List<DesktopRestAPITest.OpenOrder>>();
             DesktopRestAPITest.OpenOrder order = orders.Single(o => o.Symbol == "SAP");

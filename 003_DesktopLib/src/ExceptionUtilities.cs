@@ -72,11 +72,11 @@ namespace DesktopLib
 
 
             returnStringBuilder.Append("    ");
-            // Without a source file name, usually because there are no symbols, the native offset
-            // is shown instead of line and column.
+            // Without a source file name, usually because there are no symbols, the frame's own
+            // module and the native offset are shown instead of file, line and column.
             if (string.IsNullOrEmpty(ourStackFrame.GetFileName()))
             {
-                returnStringBuilder.Append(Path.GetFileName(ParentAssembly().CodeBase));
+                returnStringBuilder.Append(ourMethod.Module.Name);
                 returnStringBuilder.Append(": N ");
                 // The format pads to at least five digits, so 42 prints as 00042.
                 returnStringBuilder.Append(string.Format("{0:#00000}", ourStackFrame.GetNativeOffset()));
@@ -503,12 +503,13 @@ namespace DesktopLib
         {
             try
             {
-                var ourMachineClass = new ManagementClass("Win32_Processor");
-                var ourManagementObjectCollection = ourMachineClass.GetInstances();
-                // Returns the ProcessorId of the first instance only. If there are no instances,
-                // the result is empty.
-                foreach (ManagementObject mo in ourManagementObjectCollection)
-                    return mo.Properties["ProcessorId"].Value.ToString();
+                using (var ourMachineClass = new ManagementClass("Win32_Processor"))
+                using (var ourManagementObjectCollection = ourMachineClass.GetInstances())
+                    // Returns the ProcessorId of the first instance only. If there are no
+                    // instances, the result is empty.
+                    foreach (ManagementObject mo in ourManagementObjectCollection)
+                        using (mo)
+                            return mo.Properties["ProcessorId"].Value.ToString();
                 return string.Empty;
             }
             catch (Exception ex)

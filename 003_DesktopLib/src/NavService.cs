@@ -1344,6 +1344,7 @@ namespace DesktopLib
                                                     , orderInfo.Volume, orderInfo.DisplayQuantity, orderInfo.OrderType, orderInfo.Tif, orderInfo.Price, orderInfo.StopPrice, orderInfo.PriceOther,
                                                     orderInfo.PriceOther2, orderInfo.ConditionalOrderType, orderInfo.ConditionalPriceDesired, orderInfo.ManuallyPlaced, orderInfo.Message
                                                     );
+                return orderInfo.Message;
             }
             catch (Exception ex)
             {
@@ -1383,6 +1384,7 @@ namespace DesktopLib
                 orderInfo.OrderToken = Nav.SubmitOrder(navId, orderInfo.BuySell, orderInfo.Volume, orderInfo.Symbol, orderInfo.Price, orderInfo.StopPrice, orderInfo.Tif, orderInfo.Capacity, orderInfo.OrderType, orderInfo.VolType, orderInfo.DisplayQuantity, sendingAccount, orderInfo.Market, orderInfo.PriceOther,
                                                         orderInfo.PriceOther2, orderInfo.UtcTimeExpire, orderInfo.ExpMonth, orderInfo.ExpYear, orderInfo.StrikePrice, orderInfo.ConditionalSymbol,
                                                         orderInfo.ConditionalOrderType, orderInfo.ConditionalPriceDesired, orderInfo.GroupType, orderInfo.GroupId, orderInfo.ManuallyPlaced, orderInfo.OrderToken, null);
+                return orderInfo.OrderToken;
             }
             catch (Exception ex)
             {

@@ -9,6 +9,11 @@ namespace QuickRest
     {
         private List<RestCallback> m_Callbacks;
         /// <summary>
+        /// Guards the completion check and the callback list, which Callback and Complete reach
+        /// from different threads.
+        /// </summary>
+        private readonly object m_Lock = new object();
+        /// <summary>
         /// This is captured at construction, so the creating thread's context decides where queued
         /// callbacks run.
         /// </summary>
@@ -40,11 +45,15 @@ namespace QuickRest
             if (callback == null) throw new ArgumentNullException("callback");
 
             // After completion the callback runs at once on the calling thread, not through the
-            // captured context.
-            if (IsCompleted)
-                callback.Invoke();
+            // captured context; before it, Complete runs it.
+            lock (m_Lock)
+                if (!IsCompleted)
+                {
+                    Callbacks.Add(callback);
+                    return;
+                }
 
-            Callbacks.Add(callback);
+            callback.Invoke();
         }
 
         internal void Complete(object result, HttpStatusCode statusCode, string statusMessage)
@@ -63,15 +72,22 @@ namespace QuickRest
             Error = error;
             StatusCode = statusCode;
             StatusMessage = statusMessage;
-            // All results are stored before any callback runs, so callbacks see the final state.
-            IsCompleted = true;
-
-            if (m_Callbacks != null)
+            RestCallback[] callbacks = null;
+            lock (m_Lock)
             {
-                // The copy goes to Post because the list is cleared before the posted work runs.
-                var callbacks = Callbacks.ToArray();
-                Callbacks.Clear();
+                // All results are stored before any callback runs, so callbacks see the final state.
+                IsCompleted = true;
 
+                if (m_Callbacks != null)
+                {
+                    // The copy goes to Post because the list is cleared before the posted work runs.
+                    callbacks = Callbacks.ToArray();
+                    Callbacks.Clear();
+                }
+            }
+
+            if (callbacks != null)
+            {
                 if (m_SyncContext == null)
                 {
                     InvokeCallbacks(callbacks);

@@ -117,8 +117,8 @@ namespace QuickRest {
 		/// <summary>
 		/// Runs on the thread that completes the request, not the caller's. Error statuses reach
 		/// here as the WebException thrown by EndGetResponse, never wrapped in TypedRestException,
-		/// and no status list is checked. Without an ErrorAction the exception is rethrown on that
-		/// thread, where no caller can catch it.
+		/// and no status list is checked. Without an ErrorAction the failure is dropped, since a
+		/// rethrow on that thread, where no caller can catch it, would end the process.
 		/// </summary>
 		private static void AsyncResultCallback<T>(IAsyncResult asyncResult) {
 			// A null state returns silently, but a state of another type makes this cast throw.
@@ -161,7 +161,7 @@ namespace QuickRest {
 			}
 			catch (Exception ex) {
 				if (resultData.ErrorAction == null) {
-					throw;
+					return;
 				}
 
 				try {

@@ -1,5 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.ServiceModel.Description;
+using System.ServiceModel.Dispatcher;
 using System.ServiceModel.Web;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
@@ -233,6 +238,7 @@ namespace RestApi
                             tmpHost.Closed  += OnServiceHostClosed;
 
                             tmpHost.AddServiceEndpoint(typeof(NavService), new System.ServiceModel.WebHttpBinding(), m_ServiceUri);
+                            tmpHost.Description.Behaviors.Add(new AllowedIpsGuard(m_AllowedIps, null));
 
 
                             mex1 = tmpHost.Description.Behaviors.Find<System.ServiceModel.Description.ServiceMetadataBehavior>();
@@ -256,6 +262,7 @@ namespace RestApi
                         }
                         catch
                         {
+                            tmpHost.Abort();
                             tmpHost.Closed  -= OnServiceHostClosed;
                             tmpHost.Closing -= OnServiceHostClosing;
                             tmpHost.Opened  -= OnServiceHostOpened;
@@ -336,6 +343,85 @@ namespace RestApi
         public void Dispose()
         {
             Terminate();
+        }
+
+        /// <summary>
+        /// Runs each operation of the service only for a caller whose address is in the allowed
+        /// list; any other caller gets 403 Forbidden. Without a list every caller is served.
+        /// </summary>
+        private sealed class AllowedIpsGuard : IServiceBehavior, IOperationInvoker
+        {
+            private readonly List<IPAddress> m_AllowedIps;
+            private readonly IOperationInvoker m_Invoker;
+
+            public AllowedIpsGuard(List<IPAddress> allowedIps, IOperationInvoker invoker)
+            {
+                m_AllowedIps = allowedIps;
+                m_Invoker = invoker;
+            }
+
+            public void AddBindingParameters(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase,
+                                             Collection<ServiceEndpoint> endpoints, BindingParameterCollection bindingParameters)
+            {
+            }
+
+            public void ApplyDispatchBehavior(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase)
+            {
+                foreach (ChannelDispatcher channelDispatcher in serviceHostBase.ChannelDispatchers)
+                    foreach (EndpointDispatcher endpoint in channelDispatcher.Endpoints)
+                        foreach (DispatchOperation operation in endpoint.DispatchRuntime.Operations)
+                            operation.Invoker = new AllowedIpsGuard(m_AllowedIps, operation.Invoker);
+            }
+
+            public void Validate(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase)
+            {
+            }
+
+            public bool IsSynchronous
+            {
+                get { return m_Invoker.IsSynchronous; }
+            }
+
+            public object[] AllocateInputs()
+            {
+                return m_Invoker.AllocateInputs();
+            }
+
+            public object Invoke(object instance, object[] inputs, out object[] outputs)
+            {
+                if (m_AllowedIps != null && !m_AllowedIps.Contains(CallerAddress(OperationContext.Current)))
+                {
+                    WebOperationContext.Current.OutgoingResponse.StatusCode = HttpStatusCode.Forbidden;
+                    outputs = new object[0];
+                    return null;
+                }
+                return m_Invoker.Invoke(instance, inputs, out outputs);
+            }
+
+            public IAsyncResult InvokeBegin(object instance, object[] inputs, AsyncCallback callback, object state)
+            {
+                return m_Invoker.InvokeBegin(instance, inputs, callback, state);
+            }
+
+            public object InvokeEnd(object instance, out object[] outputs, IAsyncResult result)
+            {
+                return m_Invoker.InvokeEnd(instance, out outputs, result);
+            }
+
+            /// <summary>
+            /// The caller's address from RemoteEndpointMessageProperty; Mono's WCF sets none, so
+            /// there it comes from the HttpListenerContext behind the request.
+            /// </summary>
+            private static IPAddress CallerAddress(OperationContext context)
+            {
+                object property;
+                if (context.IncomingMessageProperties.TryGetValue(RemoteEndpointMessageProperty.Name, out property))
+                    return IPAddress.Parse(((RemoteEndpointMessageProperty)property).Address);
+
+                object contextInfo = context.RequestContext.GetType().GetProperty("Context").GetValue(context.RequestContext, null);
+                var listenerContext = (HttpListenerContext)contextInfo.GetType().GetProperty("Source").GetValue(contextInfo, null);
+                return listenerContext.Request.RemoteEndPoint.Address;
+            }
         }
     }
 }

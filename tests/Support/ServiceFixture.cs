@@ -85,6 +85,19 @@ namespace Backend.Tests
             Post(path, new Empty());
         }
 
+        /// <summary>
+        /// POSTs the body as JSON and returns the text of the reply, for operations that answer a
+        /// JSON string.
+        /// </summary>
+        public static string Send<T>(string url, T body)
+        {
+            using (var client = new System.Net.WebClient())
+            {
+                client.Headers[System.Net.HttpRequestHeader.ContentType] = "application/json";
+                return client.UploadString(url, body.Serialize()).Deserialize<string>();
+            }
+        }
+
         public static dynamic Json(string text)
         {
             using (XmlDictionaryReader reader = JsonReaderWriterFactory.CreateJsonReader(Encoding.UTF8.GetBytes(text), XmlDictionaryReaderQuotas.Max))

@@ -73,13 +73,16 @@ namespace DesktopApiWrapper
         // ReSharper restore MemberCanBePrivate.Global
         {
             // The COM object stores the colour as an OLE value (0x00BBGGRR), so Color.Red reads
-            // back from 255 (0x000000FF). The uint is cast to int before translation.
-            get { return ColorTranslator.FromOle((int) m_Account.AliasColor); }
+            // back from 255 (0x000000FF). The uint is cast to int before translation. Without a
+            // COM object the colour is Color.Empty.
+            get { return (m_Account == null) ? Color.Empty : ColorTranslator.FromOle((int) m_Account.AliasColor); }
             set
             {
                 // The write goes straight to the COM alias settings, so the colour applies to the
-                // underlying account and not just this wrapper.
-                m_Account.AliasColor = (uint) ColorTranslator.ToOle(value);
+                // underlying account and not just this wrapper. Without a COM object, as after
+                // deserialization, the value is discarded like the other members'.
+                if (m_Account != null)
+                    m_Account.AliasColor = (uint) ColorTranslator.ToOle(value);
                 // Raised only after the COM value is written, so handlers that re-read
                 // AccountColor see the new colour.
                 this.DoPropertyChanged("AccountColor");
@@ -96,7 +99,10 @@ namespace DesktopApiWrapper
             {
                 // With no alias set, a name is built from the permission flags and the demo flag.
                 // For example, an equities-and-options demo account gives "Equities/" + "Options/"
-                // = "Equities/Options/", then "Equities/Options - Paper".
+                // = "Equities/Options/", then "Equities/Options - Paper". Without a COM object the
+                // name is empty.
+                if (this.m_Account == null)
+                    return string.Empty;
                 if (string.IsNullOrEmpty(this.m_Account.AliasName))
                 {
                     var equitiesPermission = this.PermissionedForEquities ? "Equities/" : string.Empty;
@@ -121,7 +127,8 @@ namespace DesktopApiWrapper
             }
             set
             {
-                this.m_Account.AliasName = value;
+                if (this.m_Account != null)
+                    this.m_Account.AliasName = value;
                 // Raised after the alias is stored. Later reads may still return the generated
                 // name if the new alias is empty.
                 this.DoPropertyChanged("CustomAccountName");
@@ -143,7 +150,7 @@ namespace DesktopApiWrapper
         /// </summary>
         public bool IsDemoAccount
         {
-            get { return this.m_Account.IsDemoAccount(); }
+            get { return this.m_Account != null && this.m_Account.IsDemoAccount(); }
         }
 
         /// <summary>

@@ -101,13 +101,19 @@ namespace DesktopApiWrapper
                 if (m_ComMgr.Alerts != null && m_ComMgr.Alerts.Count > 0)
                 {
                     // Locks the COM collection so Count and the items stay consistent while
-                    // copying; an exception inside the loop skips UnlockItems.
+                    // copying; it is unlocked even when the copy throws.
                     m_ComMgr.Alerts.LockItems();
-                    for (int i = 0; i < m_ComMgr.Alerts.Count; i++)
+                    try
                     {
-                        list.Add(new Alert(m_ComMgr.Alerts[i]));
+                        for (int i = 0; i < m_ComMgr.Alerts.Count; i++)
+                        {
+                            list.Add(new Alert(m_ComMgr.Alerts[i]));
+                        }
                     }
-                    m_ComMgr.Alerts.UnlockItems();
+                    finally
+                    {
+                        m_ComMgr.Alerts.UnlockItems();
+                    }
                 }
                 return (list.Count > 0) ? list : null;
             }

@@ -52,7 +52,7 @@ namespace DesktopApiWrapper
             if(sm_EventNames.TryGetValue(eventName, out messageName))
                 return messageName;
 
-            throw new ArgumentOutOfRangeException(string.Format("Event name '{0}' does not have a message name. Please add it to the list of names in '{1}'", eventName, sm_EventNames.GetType().Name));
+            throw new ArgumentOutOfRangeException("eventName", string.Format("Event name '{0}' does not have a message name. Please add it to the list of names in '{1}'", eventName, typeof(MessageNamesExtensions).Name));
         }
         
         /// <summary>

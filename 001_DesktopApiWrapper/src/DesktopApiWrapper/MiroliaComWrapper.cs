@@ -780,7 +780,7 @@ namespace DesktopApiWrapper
 			// order client.
 			if (identifier < 0)
 			{
-				throw new ArgumentOutOfRangeException(string.Format("The identifier '{0}' must be greater than or equal to zero.", identifier));
+				throw new ArgumentOutOfRangeException("identifier", string.Format("The identifier '{0}' must be greater than or equal to zero.", identifier));
 			}
 			// An empty or all-whitespace symbol is rejected here as well as null, all with
 			// ArgumentNullException naming the parameter.
@@ -1014,6 +1014,12 @@ namespace DesktopApiWrapper
 		/// </summary>
 		public EventsStart Events(string messages, string port, string encoding)
 		{
+			// Both are read before the old server is stopped: a name that is not a message name or
+			// a port that is not a number throws, and the old server goes on serving. A null port
+			// converts to 0.
+			MessageNames messageNames = messages.ToMessageNames();
+			int portNumber = Convert.ToInt32(port);
+
 			// Deactivate any existing event server instance
 			if (null != m_EventServer)
 			{
@@ -1025,10 +1031,6 @@ namespace DesktopApiWrapper
 			}
 			
 			// Create a new event server instance
-			MessageNames messageNames = messages.ToMessageNames();
-			// A null port converts to 0, and text that is not a number throws FormatException
-			// before the old server has been replaced, leaving the stopped instance in place.
-			int portNumber = Convert.ToInt32(port);
 			// From this point on, RaiseEvent enqueues into the new server, and the messages filter
 			// decides which named events it forwards.
 			m_EventServer = new ProtoBufEventServer(portNumber, null, messageNames);

@@ -170,7 +170,7 @@ namespace DesktopApiWrapper
                                                       bool manuallyPlaced, string orderToken, string message)
         {
             if (identifier < 0)
-                throw new ArgumentOutOfRangeException(string.Format("The identifier '{0}' must be greater than or equal to zero.", identifier));
+                throw new ArgumentOutOfRangeException("identifier", string.Format("The identifier '{0}' must be greater than or equal to zero.", identifier));
 
             if (string.IsNullOrWhiteSpace(symbol))
                 throw new ArgumentNullException("symbol");
@@ -217,7 +217,7 @@ namespace DesktopApiWrapper
                                                       ConditionalOrderTypes conditionalOrderType, decimal conditionalPriceDesired, bool manuallyPlaced, string retMessage)
         {
             if (identifier < 0)
-                throw new ArgumentOutOfRangeException(string.Format("The identifier '{0}' must be greater than or equal to zero.", identifier));
+                throw new ArgumentOutOfRangeException("identifier", string.Format("The identifier '{0}' must be greater than or equal to zero.", identifier));
 
             retMessage = EmbedIdentifier(retMessage, identifier);
 

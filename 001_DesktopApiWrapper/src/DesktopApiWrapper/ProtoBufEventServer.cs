@@ -102,6 +102,24 @@ namespace DesktopApiWrapper
             return null;
         }
 
+        /// <summary>
+        /// True when no allowed addresses were given, or the address is one of them; the list is
+        /// separated by commas or spaces.
+        /// </summary>
+        private bool IsAllowed(IPAddress address)
+        {
+            if (String.IsNullOrWhiteSpace(m_AllowedAddresses))
+                return true;
+
+            foreach (string item in m_AllowedAddresses.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                IPAddress allowed;
+                if (IPAddress.TryParse(item, out allowed) && allowed.Equals(address))
+                    return true;
+            }
+            return false;
+        }
+
         [SuppressMessage("Microsoft.Reliability", "CA2000:DisposeObjectsBeforeLosingScope")]
         public static void SetTcpKeepAlive(Socket socket, uint keepAliveTime = KeepAliveTime, uint keepAliveInterval = KeepAliveInterval)
         {
@@ -126,7 +144,7 @@ namespace DesktopApiWrapper
                     string body;
                     using (Socket acceptedSocket = m_Listener.AcceptSocket())
                     {
-                        if (acceptedSocket.Connected)
+                        if (acceptedSocket.Connected && IsAllowed(((IPEndPoint)acceptedSocket.RemoteEndPoint).Address))
                         {
                             using (var networkStream = new NetworkStream(acceptedSocket))
                                 try
