@@ -262,11 +262,11 @@ namespace RestApi
                         }
                         catch
                         {
-                            tmpHost.Abort();
                             tmpHost.Closed  -= OnServiceHostClosed;
                             tmpHost.Closing -= OnServiceHostClosing;
                             tmpHost.Opened  -= OnServiceHostOpened;
                             tmpHost.Opening -= OnServiceHostOpening;
+                            tmpHost.Abort();
 
                             throw;
                         }
