@@ -17,7 +17,7 @@ namespace DesktopLib
     /// </summary>
     public static class ExceptionUtilities
     {
-        private static readonly Assembly m_ParentAssembly;
+        private static readonly Assembly sm_ParentAssembly;
         private static DateTime sm_NineteenSeventy = new DateTime(1970, 1, 1, 0, 0, 0);
         private const int PeFileHeaderOffset = 60;
         /// <summary>
@@ -56,11 +56,11 @@ namespace DesktopLib
 
             var ourParameters = ourStackFrame.GetMethod().GetParameters();
             returnStringBuilder.Append("(");
-            var b = true;
+            var first = true;
             foreach (var pi in ourParameters)
             {
-                if (b)
-                    b = false;
+                if (first)
+                    first = false;
                 else
                     returnStringBuilder.Append(", ");
                 returnStringBuilder.Append(pi.ParameterType.Name);
@@ -121,7 +121,7 @@ namespace DesktopLib
             returnStringBuilder.Append(Environment.NewLine);
 
             returnStringBuilder.Append("Current User:          ");
-			returnStringBuilder.Append(UserIdentity());
+            returnStringBuilder.Append(UserIdentity());
             returnStringBuilder.Append(Environment.NewLine);
             // A blank line separates the machine block from the application block.
             returnStringBuilder.Append(Environment.NewLine);
@@ -275,11 +275,11 @@ namespace DesktopLib
         /// <summary>
         /// Generates a stacktrace from an exception.
         /// </summary>
-        /// <param name="OurException"></param>
+        /// <param name="ourException"></param>
         /// <returns></returns>
-        public static string EnhancedStackTrace(Exception OurException)
+        public static string EnhancedStackTrace(Exception ourException)
         {
-            var ourStackTrace = new StackTrace(OurException, true);
+            var ourStackTrace = new StackTrace(ourException, true);
             // An empty skip name keeps every frame of the exception's trace.
             return EnhancedStackTrace(ourStackTrace, string.Empty);
         }
@@ -438,7 +438,7 @@ namespace DesktopLib
         {
             // GetEntryAssembly returns null when the process was not started from a managed
             // executable. In that case the assembly that called this method is used.
-            return m_ParentAssembly ?? Assembly.GetEntryAssembly() ?? Assembly.GetCallingAssembly();
+            return sm_ParentAssembly ?? Assembly.GetEntryAssembly() ?? Assembly.GetCallingAssembly();
         }
 
         /// <summary>
@@ -456,19 +456,14 @@ namespace DesktopLib
                 using (var fileStream = new FileStream(ParentAssembly().Location, FileMode.Open, FileAccess.Read))
                     fileStream.Read(fileData, 0, fileData.Length);
 
-				// Bytes 60 to 63 hold the file offset of the PE header, stored little-endian.
-				int offset = BitConverter.ToInt32(fileData, PeFileHeaderOffset);
-				{
-					// The timestamp counts seconds since the Unix epoch in UTC. For example, 86400
-					// adds exactly one day to the base date.
-					var secondsSince1970 = BitConverter.ToInt32(fileData, offset + PeFileLinkerTimestampOffset);
-					{
-						var dt = sm_NineteenSeventy.AddSeconds(secondsSince1970);
-						// The base value has an unspecified kind, so ToLocalTime treats it as UTC
-						// before converting it.
-						return dt.ToLocalTime();
-					}
-				}
+                // Bytes 60 to 63 hold the file offset of the PE header, stored little-endian.
+                int offset = BitConverter.ToInt32(fileData, PeFileHeaderOffset);
+                // The timestamp counts seconds since the Unix epoch in UTC. For example, 86400
+                // adds exactly one day to the base date.
+                var secondsSince1970 = BitConverter.ToInt32(fileData, offset + PeFileLinkerTimestampOffset);
+                // The base value has an unspecified kind, so ToLocalTime treats it as UTC
+                // before converting it.
+                return sm_NineteenSeventy.AddSeconds(secondsSince1970).ToLocalTime();
             }
             catch
             {
