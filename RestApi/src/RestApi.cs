@@ -13,8 +13,6 @@ using System.Net;
 using DesktopApiWrapper;
 using DesktopLib;
 
-
-
 namespace RestApi
 {
     [ClassInterface(ClassInterfaceType.AutoDual)]
@@ -35,8 +33,6 @@ namespace RestApi
         public EventHandler<EventArgs> Opened;
         public EventHandler<EventArgs> Closing;
         public EventHandler<EventArgs> Closed;
-
-
 
         public RestApi()
         {
@@ -61,10 +57,7 @@ namespace RestApi
             {
                 if (!string.IsNullOrWhiteSpace(allowedIpList))
                 {
-                    string[] items;
-
-                    items = allowedIpList.Split(sm_SplitChars, StringSplitOptions.RemoveEmptyEntries);
-                    foreach (string item in items)
+                    foreach (string item in allowedIpList.Split(sm_SplitChars, StringSplitOptions.RemoveEmptyEntries))
                     {
                         IPAddress ip;
 
@@ -84,9 +77,7 @@ namespace RestApi
                 if (string.IsNullOrWhiteSpace(networkInterface))
                 {
                     // Get host information for local computer
-                    IPHostEntry ipEntry;
-
-                    ipEntry = Dns.GetHostEntry(Dns.GetHostName());
+                    IPHostEntry ipEntry = Dns.GetHostEntry(Dns.GetHostName());
 
                     // Check for addresses found
                     if (ipEntry.AddressList.Length <=0)
@@ -104,10 +95,7 @@ namespace RestApi
                                 !ipa.IsIPv6LinkLocal  && 
                                 !ipa.IsIPv6Teredo)
                             {
-                                string url;
-
-                                url = string.Format("http://{0}:{1}/{2}",ipa,port,serviceName);
-                                m_ServiceUri = new Uri(url);
+                                m_ServiceUri = new Uri(string.Format("http://{0}:{1}/{2}",ipa,port,serviceName));
                                 break;
                             }
                         }
@@ -122,26 +110,18 @@ namespace RestApi
                 }
                 else
                 {
-                    string url;
-
-                    url = string.Format("http://{0}:{1}/{2}",networkInterface,port,serviceName);
-                    m_ServiceUri = new Uri(url);
+                    m_ServiceUri = new Uri(string.Format("http://{0}:{1}/{2}",networkInterface,port,serviceName));
                 }
 
                 Active = true;
             }
             catch (Exception ex)
             {
-                string msg;
-
-                msg= string.Format("Error when initializing: {0}", ex.Message);
-                MessageBox.Show(null,msg,"RestAPI Error",MessageBoxButtons.OK);
+                MessageBox.Show(null,string.Format("Error when initializing: {0}", ex.Message),"RestAPI Error",MessageBoxButtons.OK);
                 return ex.Message;
             }
-	        return null;
+            return null;
         }
-
-
 
         public static MiroliaComWrapper Nav
         {
@@ -183,11 +163,8 @@ namespace RestApi
         {
             get 
             {
-                string tmp;
-
-                tmp = m_ServiceUri.GetComponents(UriComponents.Port,UriFormat.Unescaped);
                 int port;
-                if (int.TryParse(tmp,out port))
+                if (int.TryParse(m_ServiceUri.GetComponents(UriComponents.Port,UriFormat.Unescaped),out port))
                 {
                     return port;
                 }
@@ -224,38 +201,28 @@ namespace RestApi
                 {
                     if (value)
                     {
-                        WebServiceHost tmpHost;
-
-                        tmpHost = new WebServiceHost(typeof(NavService),
+                        WebServiceHost tmpHost = new WebServiceHost(typeof(NavService),
                                                      new Uri(m_ServiceUri.GetComponents(UriComponents.SchemeAndServer, UriFormat.Unescaped)));
                         try
                         {
-                            System.ServiceModel.Description.ServiceMetadataBehavior mex1;
-
                             tmpHost.Opening += OnServiceHostOpening;
                             tmpHost.Opened  += OnServiceHostOpened;
                             tmpHost.Closing += OnServiceHostClosing;
                             tmpHost.Closed  += OnServiceHostClosed;
 
-                            tmpHost.AddServiceEndpoint(typeof(NavService), new System.ServiceModel.WebHttpBinding(), m_ServiceUri);
+                            tmpHost.AddServiceEndpoint(typeof(NavService), new WebHttpBinding(), m_ServiceUri);
                             tmpHost.Description.Behaviors.Add(new AllowedIpsGuard(m_AllowedIps, null));
 
-
-                            mex1 = tmpHost.Description.Behaviors.Find<System.ServiceModel.Description.ServiceMetadataBehavior>();
-                            if (mex1 == null)
+                            ServiceMetadataBehavior metadataBehavior = tmpHost.Description.Behaviors.Find<ServiceMetadataBehavior>();
+                            if (metadataBehavior == null)
                             {
-                                int httpPort;
-
-                                httpPort = ServicePort + 1;
-                                mex1 = new System.ServiceModel.Description.ServiceMetadataBehavior
+                                metadataBehavior = new ServiceMetadataBehavior
                                               {
-                                                  HttpGetUrl = new Uri(string.Format("http://{0}:{1}/{2}",ServiceHostName,httpPort,ServiceServiceName)),
+                                                  HttpGetUrl = new Uri(string.Format("http://{0}:{1}/{2}",ServiceHostName,ServicePort + 1,ServiceServiceName)),
                                                   HttpGetEnabled = true,
                                               };
-                                mex1.ToString();
 
-                                tmpHost.Description.Behaviors.Add(mex1);
-                                mex1.HttpGetUrl.ToString();
+                                tmpHost.Description.Behaviors.Add(metadataBehavior);
                             }
 
                             tmpHost.Open();
@@ -310,15 +277,6 @@ namespace RestApi
             DoOpening();
         }
 
-
-
-
-
-
-
-
-
-
         public void Load()
         {
             Active = true;
@@ -329,7 +287,6 @@ namespace RestApi
             Active = false;
         }
 
-
         public void Terminate()
         {
             if (m_ServiceHost!=null)
@@ -338,7 +295,6 @@ namespace RestApi
             }
             m_ServiceHost = null;
         }
-
 
         public void Dispose()
         {
