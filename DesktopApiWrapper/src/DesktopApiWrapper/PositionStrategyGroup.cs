@@ -11,9 +11,9 @@ namespace DesktopApiWrapper
     {
         private readonly MBTORDERSLib.MiroliaPositionStrategyGroup m_PositionStrategyGroup;
 
-        internal PositionStrategyGroup(MBTORDERSLib.MiroliaPositionStrategyGroup postiionStrategyGroup)
+        internal PositionStrategyGroup(MBTORDERSLib.MiroliaPositionStrategyGroup positionStrategyGroup)
         {
-            m_PositionStrategyGroup = postiionStrategyGroup;
+            m_PositionStrategyGroup = positionStrategyGroup;
         }
 
         internal MBTORDERSLib.MiroliaPositionStrategyGroup ObjectRef

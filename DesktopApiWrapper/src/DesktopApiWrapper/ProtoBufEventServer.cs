@@ -138,7 +138,7 @@ namespace DesktopApiWrapper
             while (Active)
                 try
                 {
-                    DateTime lastSendUtcNow;
+                    DateTime lastSend;
                     EventMessage message;
                     string header;
                     string body;
@@ -153,7 +153,7 @@ namespace DesktopApiWrapper
 
                                     using (var bufferStream = new StreamWriter(networkStream) { AutoFlush = false })
                                     {
-                                        lastSendUtcNow = DateTime.Now;
+                                        lastSend = DateTime.Now;
                                         while (acceptedSocket.Connected && Active)
                                         {
                                             if (DequeueMessage(out message))
@@ -167,7 +167,7 @@ namespace DesktopApiWrapper
                                                     bufferStream.Write(body);
                                                     bufferStream.Flush();
                                                     
-                                                    lastSendUtcNow = DateTime.Now;
+                                                    lastSend = DateTime.Now;
                                                 }
                                             }
                                             else
@@ -175,12 +175,12 @@ namespace DesktopApiWrapper
                                                 if (acceptedSocket.Connected)
                                                 {
                                                     var now = DateTime.Now;
-                                                    if (lastSendUtcNow + m_KeepAlive < now)
+                                                    if (lastSend + m_KeepAlive < now)
                                                     {
                                                         bufferStream.WriteLine("X-Type: keepalive");
                                                         bufferStream.WriteLine("content-length: 0");
                                                         bufferStream.Flush();
-                                                        lastSendUtcNow = now;
+                                                        lastSend = now;
                                                     }
                                                     Thread.Sleep(SleepMSecs);
                                                 }
