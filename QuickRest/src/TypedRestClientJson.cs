@@ -682,7 +682,7 @@ namespace QuickRest {
 		public static void RestDeleteAsync(this Uri uri, Action<string> action, Action<Exception, String, Uri> errorFunction = null,
 				NameValueCollection headers = null, ICredentials credentials = null) {
 			// The callback receives the deserialized body. An empty delete reply goes to
-			// errorFunction, or is thrown on the callback thread if there is none.
+			// errorFunction, or is dropped if there is none.
 			HttpRequestString(uri, WebMethodDelete, headers, credentials, null, false, errorFunction, action);
 		}
 
