@@ -67,7 +67,7 @@ namespace DesktopApiWrapper
             // appear twice in the expansion.
             foreach (var value in Enum.GetValues(typeof(MessageNames)))
             {
-                var intValue = Convert.ToInt32(Enum.Parse(typeof(MessageNames), value.ToString()));
+                var intValue = Convert.ToInt32(value);
                 int bitCount = Bitcount(intValue);
 
                 if (bitCount == 1 || (includeZero && bitCount == 0))
@@ -113,7 +113,7 @@ namespace DesktopApiWrapper
         /// <returns>Comma delimited list</returns>
         public static string Names(this MessageNames messageNames)
         {
-            return String.Join(",", (NameList(messageNames)));
+            return String.Join(",", NameList(messageNames));
         }
 
         /// <summary>
