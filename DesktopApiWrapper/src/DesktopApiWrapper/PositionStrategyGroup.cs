@@ -41,21 +41,21 @@ namespace DesktopApiWrapper
             get { return m_PositionStrategyGroup.CurrentPosition; }
             // Setters are no-ops kept for data contract serialization; values read back are never
             // stored.
-            set { ; }
+            set { }
         }
 
         [DataMember]
         public string Description
         {
             get { return m_PositionStrategyGroup.Description; }
-            set { ; }
+            set { }
         }
 
         [DataMember]
         public int NumLegs
         {
             get { return m_PositionStrategyGroup.NumLegs; }
-            set { ; }
+            set { }
         }
 
         [DataMember]
@@ -64,35 +64,35 @@ namespace DesktopApiWrapper
             // Casts the COM code straight to the enum, so a code missing from
             // OptionStrategyCodeValues passes through as an unnamed value.
             get { return (OptionStrategyCodeValues)m_PositionStrategyGroup.OptionStrategyCode; }
-            set { ; }
+            set { }
         }
 
         [DataMember]
         public int PendingCloseQuantity
         {
             get { return m_PositionStrategyGroup.PendingCloseQuantity; }
-            set { ; }
+            set { }
         }
 
         [DataMember]
         public int PendingOpenQuantity
         {
             get { return m_PositionStrategyGroup.PendingOpenQuantity; }
-            set { ; }
+            set { }
         }
 
         [DataMember]
         public string Symbol
         {
             get { return m_PositionStrategyGroup.Symbol; }
-            set { ; }
+            set { }
         }
 
         [DataMember]
         public string Underlier
         {
             get { return m_PositionStrategyGroup.Underlier; }
-            set { ; }
+            set { }
         }
     }
 }

@@ -58,7 +58,7 @@ namespace DesktopApiWrapper
             get { return m_StrategyLegs.CompleteStrategyExecQuantity; }
             // Empty setter exists only so the data contract serializer can write the member;
             // deserialized values are discarded.
-            set { ; }
+            set { }
         }
 
         /// <summary>
@@ -74,21 +74,21 @@ namespace DesktopApiWrapper
         public int TotalExecQuantity
         {
             get { return m_StrategyLegs.TotalExecQuantity; }
-            set { ; }
+            set { }
         }
 
         [DataMember]
         public int TotalQuantity
         {
             get { return m_StrategyLegs.TotalQuantity; }
-            set { ; }
+            set { }
         }
 
         [DataMember]
         public int TotalRemainingQuantity
         {
             get { return m_StrategyLegs.TotalRemainingQuantity; }
-            set { ; }
+            set { }
         }
     }
 }
